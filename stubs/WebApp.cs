@@ -2,7 +2,6 @@
 // served here: WebApp.Start runs the startup class and serves its Web API configuration through
 // System.Net.HttpListener until the returned IDisposable is disposed.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;

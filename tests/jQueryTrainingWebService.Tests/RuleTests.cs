@@ -19,6 +19,11 @@ namespace jQueryTrainingWebService.Tests
             LibraryDataInit.Seed();
         }
 
+        private static User ValidUser()
+        {
+            return new User { FirstName = "Ann", LastName = "Lee", UserName = "alee", Email = "ann.lee@example.com", Gender = "Female", Birthday = "1990-02-03" };
+        }
+
         private void AssertRefused(Action action, string message)
         {
             Assert.Equal(message, Assert.ThrowsAny<Exception>(action).Message);
@@ -33,7 +38,7 @@ namespace jQueryTrainingWebService.Tests
         [InlineData("Birthday", "1990-02-30", "Birthday date is not valid")]
         public void CreateNewUserRefusesAnInvalidValue(string property, string value, string message)
         {
-            var user = new User { FirstName = "Ann", LastName = "Lee", UserName = "alee", Email = "ann.lee@example.com", Gender = "Female", Birthday = "1990-02-03" };
+            var user = ValidUser();
             typeof(User).GetProperty(property).SetValue(user, value);
 
             AssertRefused(() => userSvc.CreateNewUser(user), message);
@@ -44,11 +49,13 @@ namespace jQueryTrainingWebService.Tests
         public void CreateNewUserRefusesATakenEmailOrUserName()
         {
             var taken = DB.Users.First();
+            var sameEmail = ValidUser();
+            sameEmail.Email = taken.Email.ToUpper();
+            var sameUserName = ValidUser();
+            sameUserName.UserName = taken.UserName.ToUpper();
 
-            AssertRefused(() => userSvc.CreateNewUser(new User { FirstName = "Ann", LastName = "Lee", UserName = "alee", Email = taken.Email.ToUpper(), Gender = "Female", Birthday = "1990-02-03" }),
-                "User with provided email address already exists");
-            AssertRefused(() => userSvc.CreateNewUser(new User { FirstName = "Ann", LastName = "Lee", UserName = taken.UserName.ToUpper(), Email = "ann.lee@example.com", Gender = "Female", Birthday = "1990-02-03" }),
-                "User with provided user name already exists");
+            AssertRefused(() => userSvc.CreateNewUser(sameEmail), "User with provided email address already exists");
+            AssertRefused(() => userSvc.CreateNewUser(sameUserName), "User with provided user name already exists");
         }
 
         [Fact]
