@@ -20,7 +20,7 @@ namespace jQueryTrainingWebService.Controllers
         [Route("checkout")]
         public StandardControllerResponse CheckOut(UserBookPairDTO ids)
         {
-            logger.DebugFormat("Checkout book {0} for user {1}", ids.BookID, ids.UserID);
+            logger.DebugFormat("Checkout book {0} for user {1}", ids?.BookID, ids?.UserID);
 
             var response = new StandardControllerResponse();
             try
@@ -41,7 +41,7 @@ namespace jQueryTrainingWebService.Controllers
         [Route("checkin")]
         public StandardControllerResponse Checkin(Book book)
         {
-            logger.DebugFormat("Checkin book {0}", book.ID);
+            logger.DebugFormat("Checkin book {0}", book?.ID);
 
             var response = new StandardControllerResponse();
             try

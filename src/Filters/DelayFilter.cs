@@ -22,12 +22,17 @@ namespace jQueryTrainingWebService.Filters
 
         public override void OnActionExecuting(HttpActionContext actionContext)
         {
-            // Determine if this request should be a long running operation
-            var isLongWait = (rand.NextDouble() <= percentChanceLongWait);
+            // One instance serves every request, and Random is not thread-safe
+            int wait;
+            lock (rand)
+            {
+                // Determine if this request should be a long running operation
+                var isLongWait = (rand.NextDouble() <= percentChanceLongWait);
 
-            var wait = isLongWait
-                ? rand.Next(longWaitMin, longWaitMax)
-                : rand.Next(normalWaitMin, normalWaitMax);
+                wait = isLongWait
+                    ? rand.Next(longWaitMin, longWaitMax)
+                    : rand.Next(normalWaitMin, normalWaitMax);
+            }
 
             Thread.Sleep(wait);
         }

@@ -48,7 +48,7 @@ namespace jQueryTrainingWebService.Tests
 
         private async Task<JObject> Post(string path, object body)
         {
-            var content = new StringContent(JObject.FromObject(body).ToString(), Encoding.UTF8, "application/json");
+            var content = new StringContent(body == null ? "" : JObject.FromObject(body).ToString(), Encoding.UTF8, "application/json");
             return JObject.Parse(await (await client.PostAsync(path, content)).Content.ReadAsStringAsync());
         }
 
@@ -156,6 +156,7 @@ namespace jQueryTrainingWebService.Tests
             Assert.Equal("Book checked out", (string)answer["message"]);
             Assert.Equal(user.ID, book.CheckedOutToUser);
             Assert.Contains(book, user.Books);
+            Assert.False((bool)(await Post("api/library/checkout", null))["status"]);
         }
 
         [Fact]
@@ -168,6 +169,7 @@ namespace jQueryTrainingWebService.Tests
             Assert.Equal("Book checked in", (string)answer["message"]);
             Assert.False(book.IsCheckedOut);
             Assert.DoesNotContain(book, user.Books);
+            Assert.False((bool)(await Post("api/library/checkin", null))["status"]);
         }
 
         [Fact]
@@ -201,9 +203,9 @@ namespace jQueryTrainingWebService.Tests
                 Assert.Matches(@"^[1-9]\d{4}$", PropertyValueGenerator.GetRandomPostalCode());
             }
 
-            var time = new DateTime(2020, 1, 1, 0, 0, 1, DateTimeKind.Utc);
-            Assert.Equal(1577836801000, time.ToUnixTime());
-            Assert.Equal(time, 1577836801000L.ToDateTime());
+            var time = new DateTime(2020, 1, 1, 0, 0, 1, 600, DateTimeKind.Utc);
+            Assert.Equal(1577836801600, time.ToUnixTime());
+            Assert.Equal(time, 1577836801600L.ToDateTime());
             Assert.Equal("1 book found", 1.toFoundCount("book"));
             Assert.Equal("2 books found", 2.toFoundCount("book"));
         }
