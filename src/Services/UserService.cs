@@ -58,13 +58,13 @@ namespace jQueryTrainingWebService.Services
             }
 
             // Check if Email assigned already
-            var userWithEmailExists = DB.Users.Where(u => u.Email.Equals(user.Email, StringComparison.CurrentCultureIgnoreCase)).FirstOrDefault();
-            if (userWithEmailExists != null)
+            var existingUser = DB.Users.Where(u => u.Email.Equals(user.Email, StringComparison.CurrentCultureIgnoreCase)).FirstOrDefault();
+            if (existingUser != null)
                 throw new Exception("User with provided email address already exists");
 
             // Check if UserName assigned already
-            userWithEmailExists = DB.Users.Where(u => u.UserName.Equals(user.UserName, StringComparison.CurrentCultureIgnoreCase)).FirstOrDefault();
-            if (userWithEmailExists != null)
+            existingUser = DB.Users.Where(u => u.UserName.Equals(user.UserName, StringComparison.CurrentCultureIgnoreCase)).FirstOrDefault();
+            if (existingUser != null)
                 throw new Exception("User with provided user name already exists");
 
             // Create him
