@@ -52,7 +52,7 @@ namespace jQueryTrainingWebService.Services
 
                 user.Birthday = date.ToString("yyyy-MM-dd");
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 throw new Exception("Birthday date is not valid");
             }
